@@ -126,7 +126,9 @@ public class Enemy: MonoBehaviour
 
 
 			if (!_hasHit) {
-				float _direction = Mathf.Sign (transform.localScale.x);
+				float _direction = GetDirection ();
+				GetComponent<Rigidbody2D>().velocity = new Vector2 (_direction * speed, GetComponent<Rigidbody2D>().velocity.y);
+				ControlAnimation (_direction == 0 ? AnimationParam.Wait : AnimationParam.Running);
 			} else {
 				ControlAnimation (AnimationParam.Attack);
 			}
@@ -334,6 +336,11 @@ public class Enemy: MonoBehaviour
 				{
 					player.Hurt();
 				}
+			}
+			else if(col.tag.Equals(Tags.Stone.ToString()) || col.tag.Equals(Tags.Plasma.ToString()))
+			{
+				Hurt(col.tag.Equals(Tags.Stone.ToString()) ? col.GetComponent<RockControl>().damage : plasmaDamage);
+				Destroy(col.gameObject);
 			}
 		}
 	}

@@ -232,6 +232,7 @@ public class InputManager : MonoBehaviour {
 					isGrounded = true;
 					
 					GetComponent<Rigidbody2D> ().gravityScale = 1f;
+					GetComponent<PlayerFly> ().enabled = false;
 
 					if (!running)
 						running = true;

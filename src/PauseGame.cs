@@ -31,8 +31,8 @@ public class PauseGame : MonoBehaviour
 		playerInfo = Singleton<PlayerInfo>.Instance;
 		SoundControl.SetSound ();
 		_cameraAudioSource= Camera.main.GetComponent<AudioSource>();
-		// Started by name so StopAllCoroutines in OnPauseButtonClick ends it; resuming does not
-		// restart it.
+		// Started by name so StopAllCoroutines in OnPauseButtonClick ends it; StartLabelTimer
+		// restarts it when play resumes.
 		StartCoroutine ("IncreaseSpeed");
 	}
 
@@ -94,8 +94,7 @@ public class PauseGame : MonoBehaviour
 			timerLabel.gameObject.SetActive(false);
 		}
 		Time.timeScale=0;
-		// Also stops IncreaseSpeed, so speed stops rising for the rest of the level after any
-		// pause.
+		// Also stops IncreaseSpeed until play resumes.
 		StopAllCoroutines();
 	}
 
@@ -173,6 +172,7 @@ public class PauseGame : MonoBehaviour
 		// Restores the speed reached before pausing rather than 1.
 		Time.timeScale = playerInfo.currentTimeScale;
 		timerLabel.gameObject.SetActive(false);
+		StartCoroutine ("IncreaseSpeed");
 	}
 
 	public void OnScoreTweenPositionFinished(){

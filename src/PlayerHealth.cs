@@ -40,6 +40,12 @@ public class PlayerHealth : MonoBehaviour
 
 	void TakeDamange ()
 	{
+		for (int i = 0; i < damageAmount; i++) {
+			healthBar.RemoveHealth ();
+		}
+		GetComponent<AudioSource> ().PlayOneShot (playerHurt);
+		StartCoroutine (ChangeColor ());
+		ActForce ();
 	}
 
 	/// <summary>

@@ -94,6 +94,7 @@ public class ProgressBarUpdate : MonoBehaviour
 	}
 
 	public void Reset(){
+		currentValue = maxValue;
 		colorToggled = false;
 		tweenColor.enabled=true;
 		tweenColor.PlayReverse ();

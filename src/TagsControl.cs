@@ -1,8 +1,8 @@
 using UnityEngine;
 
-public enum PowerUps { Magnet, HeliCap, Storm, Plasma }
-
 public enum Layers { Player, Enemy, Ground, Dead, Slope, Magnet, Water }
+
+public enum Tags { GUI, Player, Platform, Platform2, Parent, Stone, Plasma, Magnet, CutPoint, Wave, Script }
 
 /// <summary>
 /// A pickup. If several flags are set, the first true one in the order storm, magnet, helicap,
@@ -99,7 +99,7 @@ public class TagsControl : MonoBehaviour
                 if (!InputManager.flying)
                 {
                     InputManager.flying = true;
-                    
+                    col.GetComponent<PlayerFly>().enabled = true;
                 }
                 controller.AddHeliCapProgressBar();
             }
