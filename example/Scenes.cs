@@ -101,7 +101,7 @@ public static class Scenes
 		shop.notificationClip = menu.notificationClip;
 		shop.messageBox = menu.messageBox;
 		shop.coinsLabel = Label("Shop Coins", panel);
-		shop.upgradelabel = Label("Affordable Upgrades", menu.mainMenuPanel.transform);
+		shop.upgradelabel = Label("Affordable Upgrades", panel);
 		shop.helicapButton = Make("Helicap Button", panel);
 		shop.helicapLabel = Label("Helicap Price", shop.helicapButton.transform);
 		shop.helicapProgressBar = Make("Helicap Bar", panel).AddComponent<UIProgressBar>();
