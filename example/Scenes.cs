@@ -189,7 +189,7 @@ public static class Scenes
 
 		InputManager input = player.AddComponent<InputManager>();
 		input.target = Make("Ground Target", player.transform, -5, -3.8f).transform;
-		input.minimumDistance = Make("minimumDistance", player.transform, -5, -8.5f).transform;
+		input.minimumDistance = Make("minimumDistance", player.transform, -5, -9.5f).transform;
 		input.magnet = Inactive(Make("Magnet", player.transform, -3.5f, -2.5f, Tags.Magnet.ToString(), Layers.Magnet.ToString()));
 		Box(input.magnet, 4, 6, true);
 		Make("groundCheck", player.transform, -5, -3.7f);
@@ -197,7 +197,7 @@ public static class Scenes
 		PlayerFly fly = player.AddComponent<PlayerFly>();
 		fly.upSpeed = 4;
 		fly.target = Inactive(Make("Fly Target", player.transform, 0, 1)).transform;
-		fly.limits = new[] { Make("Glide Down Limit", null, 0, -1.5f).transform, Make("Start Limit", null, 0, 0).transform, Make("Glide Up Limit", null, 0, 2).transform };
+		fly.limits = new[] { Make("Glide Down Limit", null, 0, -1.5f).transform, Make("Start Limit", null, 0, 1).transform, Make("Glide Up Limit", null, 0, 3).transform };
 		fly.enabled = false;
 		player.AddComponent<BlinkCharacter>().enabled = false;
 		player.AddComponent<DeadCharacter>().enabled = false;
