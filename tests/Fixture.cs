@@ -6,15 +6,24 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test starts from an empty engine, the game's scenes and an empty save folder.</summary>
-public abstract class Fixture
+public abstract class Fixture : IDisposable
 {
+	readonly string folder;
+
 	protected Fixture()
 	{
 		EngineHost.Reset();
-		string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(folder);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", folder);
 		Scenes.Register();
+	}
+
+	/// <summary>PlayerInfo writes its file beside the folder, under the name it is given.</summary>
+	public void Dispose()
+	{
+		Directory.Delete(folder, true);
+		File.Delete(folder + @"\PlayerInfo.dat");
 	}
 
 	protected static PlayerInfo Info => Singleton<PlayerInfo>.Instance;
@@ -27,6 +36,12 @@ public abstract class Fixture
 	{
 		EngineHost.LoadScene(index);
 		EngineHost.Frame();
+	}
+
+	protected static void RunUntil(Func<bool> done, float seconds = 5)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.Frame();
+		Assert.True(done());
 	}
 
 	protected static void Frames(int count)

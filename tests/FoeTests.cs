@@ -14,12 +14,6 @@ public class FoeTests : Fixture
 
 	static bool PopUp(string text) => Find<HUDText>("HUD Text").GetComponentsInChildren<UILabel>().Any(l => l.text == text);
 
-	static void RunUntil(System.Func<bool> done, float seconds = 5)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.Frame();
-		Assert.True(done());
-	}
-
 	[Fact]
 	public void AShotKillsAnAlienFor200AndPlasmaFor400()
 	{

@@ -5,12 +5,6 @@ public class RunTests : Fixture
 {
 	static Vector3 Position => Player.transform.position;
 
-	static void RunUntil(System.Func<bool> done, float seconds = 10)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.Frame();
-		Assert.True(done());
-	}
-
 	[Fact]
 	public void PlayerRunsJumpsAndDropsThroughAPlatform()
 	{
