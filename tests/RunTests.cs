@@ -72,7 +72,7 @@ public class RunTests : Fixture
 		Assert.Equal("Plasma", GameObject.Find("Plasma Shot(Clone)").tag);
 		Assert.Null(GameObject.Find("Laser Shot(Clone)"));
 
-		EasyTouch.Touch(new Vector2(100, 100));
+		EasyTouch.Touch();
 		EngineHost.Frame();
 		shoot.Press();
 		EngineHost.Frame();

@@ -19,11 +19,8 @@ public class EasyTouch
 	public delegate void TouchStartHandler(Gesture gesture);
 	public static event TouchStartHandler On_TouchStart;
 
-	public static void Touch(Vector2 position) => On_TouchStart?.Invoke(new Gesture { position = position });
+	public static void Touch() => On_TouchStart?.Invoke(new Gesture());
 	internal static void ClearEvents() => On_TouchStart = null;
 }
 
-public class Gesture
-{
-	public Vector2 position;
-}
+public class Gesture { }

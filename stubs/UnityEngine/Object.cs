@@ -123,7 +123,7 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-		public Component AddComponent(Type type)
+		internal Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (!r.type.IsAbstract && !components.Any(c => r.type.IsInstanceOfType(c)))
