@@ -102,21 +102,19 @@ public static class Scenes
 		shop.messageBox = menu.messageBox;
 		shop.coinsLabel = Label("Shop Coins", panel);
 		shop.upgradelabel = Label("Affordable Upgrades", panel);
-		shop.helicapButton = Make("Helicap Button", panel);
-		shop.helicapLabel = Label("Helicap Price", shop.helicapButton.transform);
-		shop.helicapProgressBar = Make("Helicap Bar", panel).AddComponent<UIProgressBar>();
-		shop.magnetButton = Make("Magnet Button", panel);
-		shop.magnetLabel = Label("Magnet Price", shop.magnetButton.transform);
-		shop.magnetProgressBar = Make("Magnet Bar", panel).AddComponent<UIProgressBar>();
-		shop.plasmaButton = Make("Plasma Button", panel);
-		shop.plasmaLabel = Label("Plasma Price", shop.plasmaButton.transform);
-		shop.plasmaProgressBar = Make("Plasma Bar", panel).AddComponent<UIProgressBar>();
-		shop.stormButton = Make("Storm Button", panel);
-		shop.stormLabel = Label("Storm Price", shop.stormButton.transform);
-		shop.stormProgressBar = Make("Storm Bar", panel).AddComponent<UIProgressBar>();
+		(shop.helicapButton, shop.helicapLabel, shop.helicapProgressBar) = ShopItem("Helicap", panel);
+		(shop.magnetButton, shop.magnetLabel, shop.magnetProgressBar) = ShopItem("Magnet", panel);
+		(shop.plasmaButton, shop.plasmaLabel, shop.plasmaProgressBar) = ShopItem("Plasma", panel);
+		(shop.stormButton, shop.stormLabel, shop.stormProgressBar) = ShopItem("Storm", panel);
 
 		SoundControl sound = Make("Sound Button", menu.mainMenuPanel.transform).AddComponent<SoundControl>();
 		sound.soundIcon = sound.gameObject.AddComponent<UISprite>();
+	}
+
+	static (GameObject, UILabel, UIProgressBar) ShopItem(string power, Transform panel)
+	{
+		GameObject button = Make(power + " Button", panel);
+		return (button, Label(power + " Price", button.transform), Make(power + " Bar", panel).AddComponent<UIProgressBar>());
 	}
 
 	/// <summary>Both levels: the run, its pickups and foes, and the stop at the tree.</summary>
