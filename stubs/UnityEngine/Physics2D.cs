@@ -92,15 +92,16 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			BoxCollider2D[] boxes = Engine.LiveComponents<BoxCollider2D>().ToArray();
+			Dictionary<BoxCollider2D, Rigidbody2D> bodyOf = boxes.ToDictionary(b => b, b => b.Body);
 			foreach (Rigidbody2D body in Engine.LiveComponents<Rigidbody2D>())
 			{
 				if (!body.isKinematic) body.velocity = new Vector2(body.velocity.x, body.velocity.y - 9.81f * body.gravityScale * dt);
-				BoxCollider2D[] own = boxes.Where(b => b.Body == body && !b.isTrigger).ToArray();
+				BoxCollider2D[] own = boxes.Where(b => bodyOf[b] == body && !b.isTrigger).ToArray();
 				float[] bottoms = own.Select(b => b.Box.y0).ToArray();
 				body.transform.position += new Vector3(body.velocity.x * dt, body.velocity.y * dt);
 				if (body.isKinematic || body.velocity.y > 0) continue;
 				for (int i = 0; i < own.Length; i++)
-					foreach (BoxCollider2D other in boxes.Where(b => !b.isTrigger && b.Body != body && !ignored.Contains((own[i], b))))
+					foreach (BoxCollider2D other in boxes.Where(b => !b.isTrigger && bodyOf[b] != body && !ignored.Contains((own[i], b))))
 					{
 						var (a, o) = (own[i].Box, other.Box);
 						if (a.x0 < o.x1 && a.x1 > o.x0 && bottoms[i] >= o.y1 - 1e-3f && a.y0 < o.y1)
@@ -117,7 +118,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < boxes.Length; j++)
 				{
 					BoxCollider2D a = boxes[i], b = boxes[j];
-					Rigidbody2D bodyA = a.Body, bodyB = b.Body;
+					Rigidbody2D bodyA = bodyOf[a], bodyB = bodyOf[b];
 					if ((bodyA == null && bodyB == null) || bodyA == bodyB || ignored.Contains((a, b))) continue;
 					var (p, q) = (a.Box, b.Box);
 					if (p.x0 > q.x1 || q.x0 > p.x1 || p.y0 > q.y1 || q.y0 > p.y1) continue;
