@@ -89,7 +89,7 @@ public class FoeTests : Fixture
 	public void AUfoTouchingThePlayerHurtsIt()
 	{
 		Load(1);
-		Player.transform.position = new Vector3(56, -2.5f);
+		Player.transform.position = new Vector3(57, -2.5f);
 		RunUntil(() => Info.health == 4, 2);
 		Assert.False(GameObject.Find("UFO").GetComponent<DeadCharacter>().enabled);
 	}
@@ -128,5 +128,17 @@ public class FoeTests : Fixture
 		Assert.Equal(1, Info.currentLevel);
 		Assert.Equal("+1000", GameObject.Find("Level Bonus").GetComponentInChildren<UILabel>().text);
 		Assert.True(Info.currentScore >= score + 1000);
+	}
+
+	[Fact]
+	public void EnemiesThatReachThePlayerAreStillShotDown()
+	{
+		Load(1);
+		Player.transform.position = new Vector3(136, 0);
+		RunUntil(() => GameObject.Find("Enemy(Clone)") is GameObject e && e.transform.position.x < Player.transform.position.x + 0.1f, 10);
+		for (int i = 0; i < 30 * 60 && Application.loadedLevel == 1; i++)
+			if (i % 30 == 0) Shoot();
+			else EngineHost.Frame();
+		Assert.Equal("Level - Cave", Application.loadedLevelName);
 	}
 }

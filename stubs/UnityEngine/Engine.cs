@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -99,7 +98,8 @@ namespace UnityEngine
 			MethodInfo m = Find(b.GetType(), name);
 			if (m == null) return null;
 			try { return m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg }); }
-			catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+			// The engine logs a script's exception and goes on with the frame.
+			catch (TargetInvocationException e) { Console.Error.WriteLine(e.InnerException); return null; }
 		}
 
 		internal static void Refresh(MonoBehaviour b)
@@ -176,7 +176,10 @@ namespace UnityEngine
 
 		static void Step(Coroutine c)
 		{
-			if (!c.owner || !c.owner.go.activeInHierarchy || !c.routine.MoveNext()) { c.done = true; return; }
+			bool next = false;
+			try { next = c.owner && c.owner.go.activeInHierarchy && c.routine.MoveNext(); }
+			catch (Exception e) { Console.Error.WriteLine(e); }
+			if (!next) { c.done = true; return; }
 			WaitForSeconds wait = c.routine.Current as WaitForSeconds;
 			c.frame = wait == null ? frameCount + 1 : 0;
 			c.until = wait == null ? float.MinValue : Time.time + wait.seconds;

@@ -93,6 +93,21 @@ namespace UnityEngine
 		{
 			BoxCollider2D[] boxes = Engine.LiveComponents<BoxCollider2D>().ToArray();
 			Dictionary<BoxCollider2D, Rigidbody2D> bodyOf = boxes.ToDictionary(b => b, b => b.Body);
+			// Contacts are found from the positions at which the step begins, before bodies move.
+			HashSet<(BoxCollider2D, BoxCollider2D)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
+			var begun = new List<(BoxCollider2D, Rigidbody2D, BoxCollider2D, Rigidbody2D, bool)>();
+			for (int i = 0; i < boxes.Length; i++)
+				for (int j = i + 1; j < boxes.Length; j++)
+				{
+					BoxCollider2D a = boxes[i], b = boxes[j];
+					Rigidbody2D bodyA = bodyOf[a], bodyB = bodyOf[b];
+					if ((bodyA == null && bodyB == null) || bodyA == bodyB || ignored.Contains((a, b))) continue;
+					var (p, q) = (a.Box, b.Box);
+					if (p.x0 > q.x1 || q.x0 > p.x1 || p.y0 > q.y1 || q.y0 > p.y1) continue;
+					now.Add((a, b));
+					if (touching.Contains((a, b))) continue;
+					begun.Add((a, bodyA, b, bodyB, a.isTrigger || b.isTrigger));
+				}
 			foreach (Rigidbody2D body in Engine.LiveComponents<Rigidbody2D>())
 			{
 				if (!body.isKinematic) body.velocity = new Vector2(body.velocity.x, body.velocity.y - 9.81f * body.gravityScale * dt);
@@ -113,23 +128,9 @@ namespace UnityEngine
 						}
 					}
 			}
-			HashSet<(BoxCollider2D, BoxCollider2D)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
-			for (int i = 0; i < boxes.Length; i++)
-				for (int j = i + 1; j < boxes.Length; j++)
-				{
-					BoxCollider2D a = boxes[i], b = boxes[j];
-					Rigidbody2D bodyA = bodyOf[a], bodyB = bodyOf[b];
-					if ((bodyA == null && bodyB == null) || bodyA == bodyB || ignored.Contains((a, b))) continue;
-					var (p, q) = (a.Box, b.Box);
-					if (p.x0 > q.x1 || q.x0 > p.x1 || p.y0 > q.y1 || q.y0 > p.y1) continue;
-					now.Add((a, b));
-					if (touching.Contains((a, b))) continue;
-					bool trigger = a.isTrigger || b.isTrigger;
-					Contact(a, bodyA, b, trigger);
-					Contact(b, bodyB, a, trigger);
-				}
 			touching.Clear();
 			touching.UnionWith(now);
+			foreach (var (a, bodyA, b, bodyB, trigger) in begun) { Contact(a, bodyA, b, trigger); Contact(b, bodyB, a, trigger); }
 		}
 
 		static void Contact(BoxCollider2D self, Rigidbody2D body, BoxCollider2D other, bool trigger)
