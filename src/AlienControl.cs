@@ -218,6 +218,7 @@ public class AlienControl : MonoBehaviour
 
     void Kill()
     {
+        _isDead = true;
         StartCoroutine(ChangeColor());
 		// The looping clip is stopped before switching to the one-shot dieClip.
 		GetComponent<AudioSource>().Stop();

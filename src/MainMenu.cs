@@ -91,6 +91,7 @@ public class MainMenu : MonoBehaviour
 
 	public void OnMessageBoxExitNoClick()
 	{
+		backgroundSource.volume = 1f;
 		messageBoxExit.SetActive(false);
 	}
 

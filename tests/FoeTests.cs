@@ -58,6 +58,9 @@ public class FoeTests : Fixture
 		RunUntil(() => alien.GetComponent<DeadCharacter>().enabled, 2);
 		Assert.Equal(5, Info.health);
 		Assert.False(PopUp("+200"));
+		float x = alien.transform.position.x;
+		EngineHost.Run(0.5f);
+		Assert.Equal(x, alien.transform.position.x, 2);
 	}
 
 	[Fact]

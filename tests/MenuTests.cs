@@ -20,6 +20,11 @@ public class MenuTests : Fixture
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Frame();
 		Assert.False(Panel("Message Box Exit").activeSelf);
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame();
+		Find<MainMenu>("UI Root").OnMessageBoxExitNoClick();
+		Assert.False(Panel("Message Box Exit").activeSelf);
+		Assert.Equal(1f, Find<AudioSource>("Music").volume);
 
 		MainMenu menu = Find<MainMenu>("UI Root");
 		menu.OnUpgradeClick();
