@@ -92,7 +92,7 @@ public static class Scenes
 		menu.messageBoxExit = Inactive(Make("Message Box Exit", ui.transform));
 		menu.notificationClip = new AudioClip();
 		menu.fadePlayTween = Tween<UIPlayTween>(Make("Fade", ui.transform), 0.5f, menu.OnFadePlayTweenFinished);
-		menu.coinLabel = Label("Coins", menu.mainMenuPanel.transform);
+		menu.coinLabel = Label("Coins", ui.transform);
 		menu.highScoreLabel = Label("High Score", menu.mainMenuPanel.transform);
 		menu.backgroundSource = music;
 
@@ -100,7 +100,7 @@ public static class Scenes
 		Transform panel = menu.upgradePanel.transform;
 		shop.notificationClip = menu.notificationClip;
 		shop.messageBox = menu.messageBox;
-		shop.coinsLabel = Label("Shop Coins", panel);
+		shop.coinsLabel = menu.coinLabel;
 		shop.upgradelabel = Label("Affordable Upgrades", panel);
 		(shop.helicapButton, shop.helicapLabel, shop.helicapProgressBar) = ShopItem("Helicap", panel);
 		(shop.magnetButton, shop.magnetLabel, shop.magnetProgressBar) = ShopItem("Magnet", panel);
@@ -123,7 +123,7 @@ public static class Scenes
 		AudioSource cameraAudio = MakeCamera(0);
 		GameObject camera = cameraAudio.gameObject;
 		CameraFollow follow = camera.AddComponent<CameraFollow>();
-		follow.background = Make("Background").transform;
+		follow.background = Make("Background", camera.transform).transform;
 		follow.yMargin = 2;
 		follow.ySmooth = 2;
 		ResizeCamera resize = camera.AddComponent<ResizeCamera>();
@@ -199,7 +199,8 @@ public static class Scenes
 		fly.enabled = false;
 		player.AddComponent<BlinkCharacter>().enabled = false;
 		player.AddComponent<DeadCharacter>().enabled = false;
-		player.AddComponent<PlayerSoundController>();
+		PlayerSoundController sound = player.AddComponent<PlayerSoundController>();
+		(sound.walking, sound.jumping, sound.dead, sound.flying, sound.storming) = (new AudioClip(), new AudioClip(), new AudioClip(), new AudioClip(), new AudioClip());
 		return player;
 	}
 

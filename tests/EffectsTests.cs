@@ -73,9 +73,6 @@ public class EffectsTests : Fixture
 		Load(1);
 		PlayerSoundController sound = Player.GetComponent<PlayerSoundController>();
 		AudioSource source = Player.GetComponent<AudioSource>();
-		sound.walking = new AudioClip();
-		sound.jumping = new AudioClip();
-		sound.flying = new AudioClip();
 		Player.SendMessage("OnWalking");
 		Assert.Same(sound.walking, source.clip);
 		Assert.True(source.isPlaying && source.loop);

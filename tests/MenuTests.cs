@@ -74,13 +74,14 @@ public class MenuTests : Fixture
 	{
 		Info.coins = 2100;
 		UpgradeMenu shop = OpenShop();
+		Assert.Equal("2100", Find<UILabel>("Coins").text);
 		Assert.Equal("500", Find<UILabel>("Magnet Price").text);
 		Assert.Equal("4", Find<UILabel>("Affordable Upgrades").text);
 
 		shop.OnMagnetUpgradeClick();
 		Assert.Equal(1600, Info.coins);
 		Assert.Equal(1, Info.magnetIndex);
-		Assert.Equal("1600", Find<UILabel>("Shop Coins").text);
+		Assert.Equal("1600", Find<UILabel>("Coins").text);
 		Assert.Equal("1500", Find<UILabel>("Magnet Price").text);
 		Assert.Equal(0.2f, Find<UIProgressBar>("Magnet Bar").value, 3);
 		Assert.Equal("4", Find<UILabel>("Affordable Upgrades").text);
@@ -88,6 +89,8 @@ public class MenuTests : Fixture
 		shop.OnMagnetUpgradeClick();
 		Assert.Equal(100, Info.coins);
 		Assert.Equal("0", Find<UILabel>("Affordable Upgrades").text);
+		Find<MainMenu>("UI Root").OnBackClick();
+		Assert.Equal("100", Find<UILabel>("Coins").text);
 
 		EngineHost.Reset();
 		Assert.Equal(100, Info.coins);

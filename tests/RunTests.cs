@@ -89,8 +89,10 @@ public class RunTests : Fixture
 		Assert.Equal(16 / 9f, camera.aspect, 3);
 		EngineHost.Run(1);
 		float gap = camera.transform.position.x - Position.x;
+		float edge = camera.transform.position.x - GameObject.Find("Background").transform.position.x;
 		EngineHost.Run(1);
 		Assert.Equal(gap, camera.transform.position.x - Position.x, 2);
+		Assert.Equal(edge, camera.transform.position.x - GameObject.Find("Background").transform.position.x, 2);
 
 		float cameraX = camera.transform.position.x;
 		Player.transform.position = new Vector3(Position.x - 3, Position.y);
