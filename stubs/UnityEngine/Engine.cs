@@ -134,7 +134,7 @@ namespace UnityEngine
 			Time.deltaTime = Time.timeScale / 60f;
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += 1 / 60f;
-			foreach (MonoBehaviour b in Behaviours().Where(b => b.live && !b.started))
+			foreach (MonoBehaviour b in Behaviours())
 				if (b.live && !b.started) { b.started = true; Call(b, "Start", null); }
 			for (fixedTime += Time.deltaTime; fixedTime >= 0.02f - 1e-5f; fixedTime -= 0.02f)
 			{
