@@ -38,6 +38,14 @@ public abstract class Fixture : IDisposable
 		EngineHost.Frame();
 	}
 
+	/// <summary>Starts the game again from its save, as a new run of the program would, at a scene.</summary>
+	protected static void Restart(int index)
+	{
+		EngineHost.Reset();
+		Scenes.Register();
+		Load(index);
+	}
+
 	protected static void RunUntil(Func<bool> done, float seconds = 5)
 	{
 		for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.Frame();

@@ -29,9 +29,7 @@ public class FoeTests : Fixture
 		Assert.Equal(LayerMask.NameToLayer("Dead"), alien.layer);
 		Assert.Null(GameObject.FindGameObjectWithTag("Stone"));
 
-		EngineHost.Reset();
-		Scenes.Register();
-		Load(1);
+		Restart(1);
 		Player.transform.position = GameObject.Find("Plasma Pickup Item").transform.position;
 		EngineHost.Run(0.2f);
 		Shoot();
@@ -49,9 +47,7 @@ public class FoeTests : Fixture
 		Assert.True(Player.GetComponent<BlinkCharacter>().enabled);
 		Assert.False(GameObject.Find("Alien").GetComponent<DeadCharacter>().enabled);
 
-		EngineHost.Reset();
-		Scenes.Register();
-		Load(1);
+		Restart(1);
 		Player.transform.position = new Vector3(27, -2.5f);
 		InputManager.storming = true;
 		GameObject alien = GameObject.Find("Alien");
@@ -80,9 +76,7 @@ public class FoeTests : Fixture
 		Assert.Equal(0, bar.localScale.x);
 		Assert.True(GameObject.Find("UFO").GetComponent<DeadCharacter>().enabled);
 
-		EngineHost.Reset();
-		Scenes.Register();
-		Load(1);
+		Restart(1);
 		Player.transform.position = new Vector3(52, -2.5f);
 		for (int i = 0; i < 3; i++) { Shoot(); EngineHost.Run(0.2f); }
 		RunUntil(() => PopUp("+500"), 1);

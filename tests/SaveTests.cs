@@ -40,9 +40,7 @@ public class SaveTests : Fixture
 		Assert.False(AudioListener.pause);
 		Assert.Equal(0, AudioListener.volume);
 
-		EngineHost.Reset();
-		Scenes.Register();
-		Load(0);
+		Restart(0);
 		control = Find<SoundControl>("Sound Button");
 		Assert.Equal("mute_0", control.soundIcon.spriteName);
 		control.OnClick();
