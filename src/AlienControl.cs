@@ -59,7 +59,7 @@ public class AlienControl : MonoBehaviour
                     Vector3[] vectors = { top, bottom };
                     foreach (Vector3 v in vectors)
                     {
-                        RaycastHit2D hit = Physics2D.Raycast(v, Vector2.up, distance, 1 << LayerMask.NameToLayer(Layers.Player.ToString()));
+                        RaycastHit2D hit = Physics2D.Raycast(v, Vector3.left, distance, 1 << LayerMask.NameToLayer(Layers.Player.ToString()));
                         Debug.DrawRay(v, Vector3.left * 1, Color.blue);
                         if (hit && hit.collider)
                         {

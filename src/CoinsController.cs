@@ -51,9 +51,9 @@ public class CoinsController : MonoBehaviour
 				}
 				else
 				{
-					// The distance is signed, so coins left of the magnet always qualify. For
-					// example, a coin at 3 and a magnet at 0 gives 3, which is within 5.
-					var distance = transform.position.x - magnet.position.x;
+					// Coins on either side of the magnet qualify within coinDistance. For example, a
+					// coin at -3 and a magnet at 0 gives 3, which is within 5.
+					var distance = Mathf.Abs(transform.position.x - magnet.position.x);
 
 					if (distance <= coinDistance)
 					{

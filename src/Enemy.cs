@@ -82,7 +82,7 @@ public class Enemy: MonoBehaviour
 		// Mirrors the bar whenever the enemy flips so the bar's sign follows the facing sign.
 		if (Mathf.Sign(transform.localScale.x) != Mathf.Sign(healthBar.localScale.x)) {
 			Vector3 _scale = healthBar.localScale;
-			_scale.x *= Mathf.Sign(transform.localScale.x);
+			_scale.x *= -1;
 			healthBar.localScale = _scale;
 		}
 
@@ -104,8 +104,8 @@ public class Enemy: MonoBehaviour
 			Vector2 _size = new Vector2 (_boxCollider.size.x, _boxCollider.size.y) / 2;
 			float _dir = Mathf.Sign (transform.localScale.x);
 			// Both ray origins sit on the front edge of the collider in the facing direction; the
-			// top is at half height above the pivot, the bottom at offset.y minus half height.
-			Vector3 _topPos = transform.position + new Vector3 (_size.x * _dir + _offset.x * _dir, _size.y);
+			// top is at offset.y plus half height, the bottom at offset.y minus half height.
+			Vector3 _topPos = transform.position + new Vector3 (_size.x * _dir + _offset.x * _dir, _offset.y + _size.y);
 			Vector3 _botPos = transform.position + new Vector3 (_size.x * _dir + _offset.x * _dir, _offset.y - _size.y);
 				
 			// Casts rays every 0.5 units from bottom to top; for example a collider 2 high with

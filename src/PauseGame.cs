@@ -86,6 +86,7 @@ public class PauseGame : MonoBehaviour
 		score.text = playerInfo.currentScore.ToString ();
 		scoreBoardPanel.SetActive (true);
 		gamePaused = true;
+		showCounter = false;
 		pauseMenuTween.PlayForward();
 		easyTouchButtons.SetActive (false);
 		pauseGamePanel.SetActive (true);

@@ -42,7 +42,7 @@ public class PlayerControl : MonoBehaviour
 		{
 			anim.SetBool ("longIdle", true);
 		}
-		else if (anim.GetBool ("longIdle"))
+		else if (anim.GetBool ("longIdle") && Time.time - lastTimeMoved <= maxIdleTimeAllowed)
 		{
 			anim.SetBool ("longIdle", false);
 		}
@@ -84,8 +84,9 @@ public class PlayerControl : MonoBehaviour
 			if (hits.Length > 0)
 			{
 				var point = Vector3.zero;
-				// Mathf.Sign returns 1 for zero, so a zero x direction throws right.
-				var sign = Mathf.Sign (ray.direction.x);
+				// The side of the click from the player; Mathf.Sign returns 1 for zero, so a click
+				// level with the player throws right.
+				var sign = Mathf.Sign (ray.origin.x - transform.position.x);
 				if (sign < 0)
 				{
 					throwLeft = true;

@@ -7,7 +7,7 @@ using System.IO;
 /// </summary>
 public class PlayerInfo : Singleton<PlayerInfo>
 {
-    private string fileName = @"\PlayerInfo.dat";
+    private string fileName = "/PlayerInfo.dat";
 
     public int lastLevel = 0;
     public int coins = 0;

@@ -97,10 +97,11 @@ public class PlayerSoundController : MonoBehaviour
 
     public void OnWait()
     {
-        // Stops without clearing the clip, so a following call for the same clip plays nothing.
+        // Clears the clip too, so a following call for the same clip plays it again.
         if (audioSource.isPlaying)
         {
             audioSource.Stop();
+            audioSource.clip = null;
         }
     }
 }

@@ -84,7 +84,7 @@ public class EffectsTests : Fixture
 		sound.OnWait();
 		Assert.False(source.isPlaying);
 		sound.OnWalking();
-		Assert.False(source.isPlaying);
+		Assert.True(source.isPlaying);
 
 		InputManager.isGrounded = false;
 		sound.OnJumping();

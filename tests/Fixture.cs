@@ -19,12 +19,7 @@ public abstract class Fixture : IDisposable
 		Scenes.Register();
 	}
 
-	/// <summary>PlayerInfo writes its file beside the folder, under the name it is given.</summary>
-	public void Dispose()
-	{
-		Directory.Delete(folder, true);
-		File.Delete(folder + @"\PlayerInfo.dat");
-	}
+	public void Dispose() => Directory.Delete(folder, true);
 
 	protected static PlayerInfo Info => Singleton<PlayerInfo>.Instance;
 	protected static GameObject Player => InputManager.currentPlayer;

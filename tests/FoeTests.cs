@@ -57,6 +57,16 @@ public class FoeTests : Fixture
 		float x = alien.transform.position.x;
 		EngineHost.Run(0.5f);
 		Assert.Equal(x, alien.transform.position.x, 2);
+
+		Restart(1);
+		alien = GameObject.Find("Alien");
+		alien.GetComponent<AlienControl>().maxSpeed = 0;
+		InputManager.running = false;
+		Player.GetComponent<Rigidbody2D>().isKinematic = true;
+		Player.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
+		Player.transform.position = alien.transform.position + new Vector3(-1.05f, 0.2f);
+		Frames(2);
+		Assert.Equal(4, Info.health);
 	}
 
 	[Fact]
@@ -133,6 +143,11 @@ public class FoeTests : Fixture
 		Load(1);
 		Player.transform.position = new Vector3(136, 0);
 		RunUntil(() => GameObject.Find("Enemy(Clone)") is GameObject e && e.transform.position.x < Player.transform.position.x + 0.1f, 10);
+		Animator enemy = GameObject.Find("Enemy(Clone)").GetComponent<Animator>();
+		Assert.True(enemy.GetBool("Attack"));
+		Player.transform.position += new Vector3(-3, 0);
+		Frames(3);
+		Assert.False(enemy.GetBool("Attack"));
 		for (int i = 0; i < 30 * 60 && Application.loadedLevel == 1; i++)
 			if (i % 30 == 0) Shoot();
 			else EngineHost.Frame();

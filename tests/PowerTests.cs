@@ -101,15 +101,17 @@ public class PowerTests : Fixture
 	}
 
 	[Fact]
-	public void ACoinInFlightGoesBackWhenTheMagnetEnds()
+	public void OnlyNearCoinsFlyAndACoinInFlightGoesBackWhenTheMagnetEnds()
 	{
 		Load(1);
+		Transform behind = GameObject.Find("Magnet Pickup").transform.parent.Find("Coins").GetChild(0);
 		Touch("Magnet Pickup Item");
 		Player.transform.position = new Vector3(41, -2.5f);
 		GameObject coins = GameObject.Find("Plasma Pickup").transform.parent.Find("Coins").gameObject;
 		Transform coin = coins.transform.GetChild(0);
 		EngineHost.Run(0.1f);
 		Assert.True(coin.position.x < 45.5f);
+		Assert.Equal(0, behind.localPosition.x);
 		InputManager.magneto = false;
 		EngineHost.Frame();
 		Assert.Equal(46, coin.position.x);

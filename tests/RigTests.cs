@@ -26,7 +26,7 @@ public class RigTests : Fixture
 	}
 
 	[Fact]
-	public void ArrowsMoveAClickOnAnEnemyThrowsAndACutPointMakesItClimb()
+	public void ArrowsMoveAClickOnAnEnemyThrowsToItsSideACutPointMakesItClimbAndIdlingShows()
 	{
 		PlayerControl control = null;
 		LoadRig(() =>
@@ -47,6 +47,7 @@ public class RigTests : Fixture
 			control.rightPoint = new GameObject("Right").transform;
 			control.rightPoint.position = new Vector3(1, -2);
 			Box("Foe", 5, -2.5f, "Untagged", "Enemy");
+			Box("Foe Behind", -6, -2.5f, "Untagged", "Enemy");
 			Box("Cut", 3.5f, -2.5f, "CutPoint1");
 			Box("Cut Back", -3, -2.5f, "CutPoint2");
 		});
@@ -69,6 +70,9 @@ public class RigTests : Fixture
 		GameObject.Find("Stone(Clone)").name = "First Stone";
 		EngineHost.Frame();
 		Assert.Null(GameObject.Find("Stone(Clone)"));
+		EngineHost.Click(new Vector3(1280 * (0.5f - 6 / 17.78f), 720 * 0.25f));
+		Frames(2);
+		Assert.True(control.anim.GetBool("ThrowLeft"));
 
 		EngineHost.PressKey(KeyCode.RightArrow);
 		for (int i = 0; i < 60 && character.position.x < 3; i++) EngineHost.Frame();
@@ -77,6 +81,15 @@ public class RigTests : Fixture
 		EngineHost.PressKey(KeyCode.LeftArrow);
 		for (int i = 0; i < 120 && character.position.x > -2.6f; i++) EngineHost.Frame();
 		Assert.Equal(-3, character.position.x);
+		EngineHost.ReleaseKey(KeyCode.LeftArrow);
+
+		EngineHost.Run(4.1f);
+		Assert.True(control.anim.GetBool("longIdle"));
+		EngineHost.Frame();
+		Assert.True(control.anim.GetBool("longIdle"));
+		EngineHost.PressKey(KeyCode.RightArrow);
+		Frames(2);
+		Assert.False(control.anim.GetBool("longIdle"));
 	}
 
 	[Fact]

@@ -34,7 +34,8 @@ namespace UnityEngine
 	{
 		public static int targetFrameRate { get; set; }
 		public static void Quit() => EngineHost.QuitRequested = true;
-		public static string persistentDataPath => Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.GetFullPath("data");
+		// The engine keeps this folder in place, so a script can write into it at once.
+		public static string persistentDataPath => Directory.CreateDirectory(Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? "data").FullName;
 		public static int loadedLevel => Engine.loaded;
 		public static string loadedLevelName => Engine.loaded < 0 ? "" : Engine.scenes[Engine.loaded].name;
 		public static void LoadLevel(int index) => Engine.pendingLoad = index;
