@@ -54,7 +54,7 @@ public class AlienControl : MonoBehaviour
         {
             case Directions.Left:
                 {
-                    Vector3 bottom = transform.position + new Vector3(_center.x - _size.x, _size.y);
+                    Vector3 bottom = transform.position + new Vector3(_center.x - _size.x, _center.y + _size.y);
                     Vector3 top = transform.position + new Vector3(_center.x - _size.x, _center.y - _size.y);
                     Vector3[] vectors = { top, bottom };
                     foreach (Vector3 v in vectors)
