@@ -60,11 +60,7 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out int v) ? v : defaultValue;
 		public static void SetInt(string key, int value) => Values[key] = value;
 
-		public static void Save()
-		{
-			Directory.CreateDirectory(Application.persistentDataPath);
-			File.WriteAllLines(FilePath, Values.Select(p => p.Key + "=" + p.Value));
-		}
+		public static void Save() => File.WriteAllLines(FilePath, Values.Select(p => p.Key + "=" + p.Value));
 	}
 
 	public static class Debug
