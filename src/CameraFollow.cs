@@ -71,25 +71,25 @@ public class CameraFollow : MonoBehaviour
 
 	bool IsCameraMarginAdjusted (Vector3 cameraPos)
 	{
-		bool flag = false;
-		GameObject obj = GameObject.FindGameObjectWithTag (Tags.Parent.ToString ());
-		if (!obj)
-			obj = GameObject.FindGameObjectWithTag (Tags.Platform.ToString ());
+		bool adjusted = false;
+		GameObject platform = GameObject.FindGameObjectWithTag (Tags.Parent.ToString ());
+		if (!platform)
+			platform = GameObject.FindGameObjectWithTag (Tags.Platform.ToString ());
 
-		if (obj) {
-			platformPosition = obj.transform.position;
+		if (platform) {
+			platformPosition = platform.transform.position;
 			// Snaps the camera to exactly yMargin above the platform; the position is written even
 			// when nothing changed.
 			if ((cameraPos.y - platformPosition.y) < yMargin) {
 				cameraPos.y = cameraPos.y + (yMargin - (cameraPos.y - platformPosition.y));
-				flag = true;
+				adjusted = true;
 			} else if ((cameraPos.y - platformPosition.y) > yMargin) {
 				cameraPos.y = cameraPos.y - ((cameraPos.y - platformPosition.y) - yMargin);
-				flag = true;
+				adjusted = true;
 			}
 		}
 		this.transform.position = cameraPos;
-		return flag;
+		return adjusted;
 	}
 
 	#region Enums

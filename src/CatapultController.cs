@@ -71,10 +71,10 @@ public class CatapultController : PowerUp
             player = col.transform;
 
             //get player radius to add during line stretching operation
-            var capsuleCollider = col as BoxCollider2D;
+            var boxCollider = col as BoxCollider2D;
             // The player collider is expected to be a BoxCollider2D. For example, offset.x 0.1 and
             // size.x 1 give a radius of 0.6.
-            playerRadius = capsuleCollider.offset.x + capsuleCollider.size.x / 2;
+            playerRadius = boxCollider.offset.x + boxCollider.size.x / 2;
 
             //adjust player while locked on catapult
             player.GetComponent<Rigidbody2D>().isKinematic = true;

@@ -9,10 +9,10 @@ public class ExplosionController : MonoBehaviour
         player = InputManager.currentPlayer.transform;
 
         // Mirrors the effect to face the same way as the player's x scale.
-        var stormX = Mathf.Sign (player.localScale.x);
+        var direction = Mathf.Sign (player.localScale.x);
 
         var scale = transform.localScale;
-        scale.x = scale.x * stormX;
+        scale.x = scale.x * direction;
 
         transform.localScale = scale;
 	}

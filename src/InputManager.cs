@@ -160,45 +160,45 @@ public class InputManager : MonoBehaviour {
 			return;
 		}
 
-		Vector3 origin = transform.position + new Vector3 (center.x - size.x, center.y - size.y);
-		Vector3 origin1 = transform.position + new Vector3 (center.x + size.x, center.y- size.y);
+		Vector3 leftOrigin = transform.position + new Vector3 (center.x - size.x, center.y - size.y);
+		Vector3 rightOrigin = transform.position + new Vector3 (center.x + size.x, center.y- size.y);
 
 		if (!eligibleForDisable) {
 
-			float distance = Mathf.Abs (origin.y - target.position.y);
+			float distance = Mathf.Abs (leftOrigin.y - target.position.y);
 
-			Vector3 [] origins = { origin, origin1 };
+			Vector3 [] origins = { leftOrigin, rightOrigin };
 
 			// Tries the left bottom corner then the right; the first ground hit wins and returns,
 			// so isGrounded is false only when neither corner finds ground.
 			for (int i = 0; i < origins.Length; i++) {
 			
-				RaycastHit2D hi = Physics2D.Raycast (origins[i], Vector3.down, distance, 1 << LayerMask.NameToLayer (Layers.Ground.ToString()));
+				RaycastHit2D hit = Physics2D.Raycast (origins[i], Vector3.down, distance, 1 << LayerMask.NameToLayer (Layers.Ground.ToString()));
 
 				Debug.DrawRay (origins[i], Vector3.down,Color.blue);
 
-				if (hi && hi.collider != null) {
+				if (hit && hit.collider != null) {
 
 					// Landing on a different platform clears a pending drop-through, so isDown
 					// affects only the platform it was set on.
-					if (lastPlatform && !lastPlatform.Equals (hi.collider.gameObject) && isDown) {
+					if (lastPlatform && !lastPlatform.Equals (hit.collider.gameObject) && isDown) {
 				
 						isDown = false;
 					}
 
 					// Platform2 colliders turn into triggers while isDown is set, letting the
 					// character fall through, and back to solid otherwise.
-					if (hi.collider.tag.Equals (Tags.Platform2.ToString ())) {
+					if (hit.collider.tag.Equals (Tags.Platform2.ToString ())) {
 
-						if (!isDown && hi.collider.isTrigger)
-							hi.collider.isTrigger = false;
-						else if (isDown && !hi.collider.isTrigger)
-							hi.collider.isTrigger = true;
+						if (!isDown && hit.collider.isTrigger)
+							hit.collider.isTrigger = false;
+						else if (isDown && !hit.collider.isTrigger)
+							hit.collider.isTrigger = true;
 
 
 					}
 
-					lastPlatform = hi.collider.gameObject;
+					lastPlatform = hit.collider.gameObject;
 					isGrounded = true;
 					return;
 
@@ -212,19 +212,19 @@ public class InputManager : MonoBehaviour {
 
 			// While waiting to end flight the right corner is tested first and the ray only
 			// reaches down to minimumDistance, so flight ends only near the ground.
-			Vector3 [] origins2 = {  origin1, origin };
+			Vector3 [] origins = {  rightOrigin, leftOrigin };
 
-			float distance = Mathf.Abs (origin.y - minimumDistance.position.y);
+			float distance = Mathf.Abs (leftOrigin.y - minimumDistance.position.y);
 
-			foreach (Vector3 o in origins2) {
+			foreach (Vector3 o in origins) {
 
-				RaycastHit2D hi = Physics2D.Raycast (o, Vector3.down, distance, 1 << LayerMask.NameToLayer (Layers.Ground.ToString()));
+				RaycastHit2D hit = Physics2D.Raycast (o, Vector3.down, distance, 1 << LayerMask.NameToLayer (Layers.Ground.ToString()));
 				
 				Debug.DrawRay (o, Vector3.down, Color.yellow);
 				
 				// Touching ground ends flying: gravity returns to 1, running resumes and blinking
 				// is re-enabled unless storming.
-				if (hi && hi.collider != null) {
+				if (hit && hit.collider != null) {
 
 					flying = false;
 					eligibleForDisable = false;

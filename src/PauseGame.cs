@@ -19,7 +19,7 @@ public class PauseGame : MonoBehaviour
 	public UILabel highScore;
 	public UILabel score;
 	public float speedIncreasingSeconds = 45;
-	private string[] scences = new string[]{"Level - City", "Level - Cave"};
+	private string[] scenes = new string[]{"Level - City", "Level - Cave"};
 	private bool showCounter;
 	private PlayerInfo playerInfo;
 	private bool hasGameOverScreenShowed;
@@ -118,9 +118,9 @@ public class PauseGame : MonoBehaviour
 	public void OnScreenFadingFinished(){
 		string levelName = Application.loadedLevelName;
 		playerInfo.currentLevel++;
-		for(int i=0; i<scences.Length; i++){
-			if(!levelName.Equals(scences[i])){
-				Application.LoadLevel(scences[i]);
+		for(int i=0; i<scenes.Length; i++){
+			if(!levelName.Equals(scenes[i])){
+				Application.LoadLevel(scenes[i]);
 				break;
 			}
 		}

@@ -45,7 +45,7 @@ public abstract class Player : MonoBehaviour
 	private bool isCoroutineStarted;
 	private bool isDead;
 
-	public abstract void ControlPlayerAnimation (Movement movent);
+	public abstract void ControlPlayerAnimation (Movement movement);
 
 	// Use this for initialization
 	private void Start ()
@@ -137,9 +137,9 @@ public abstract class Player : MonoBehaviour
 	private void FixedUpdate()
 	{
 		if (!isDead) {
-			Vector3 _startingPos = Camera.main.WorldToViewportPoint (transform.position);
+			Vector3 _viewportPos = Camera.main.WorldToViewportPoint (transform.position);
 			// Dropping below the bottom of the viewport counts as a fall death.
-			if (_startingPos.y < 0) {
+			if (_viewportPos.y < 0) {
 				hasFell = true;
 				isDead = true;
 			} else {

@@ -33,12 +33,12 @@ public class PlayerHealth : MonoBehaviour
 		// passed, and after that at most once per period.
 		if (col.gameObject.tag.Equals ("Enemy") && Time.time > lastTimeHit + repeatDamagePeriod)
 		{
-			TakeDamange ();
+			TakeDamage ();
 			lastTimeHit = Time.time;
 		}
 	}
 
-	void TakeDamange ()
+	void TakeDamage ()
 	{
 		for (int i = 0; i < damageAmount; i++) {
 			healthBar.RemoveHealth ();

@@ -19,20 +19,19 @@ public class ProgressBarPositionController : MonoBehaviour
 	/// </summary>
 	private Vector3 AvailablePoint{
 		get{
-			Vector3 zeroVector = Vector3.zero;
+			Vector3 availablePoint = Vector3.zero;
 
 			for(int i=0; i<points.Length; i++){
-				Vector3 tempPoint = points[i].localPosition;
-				Vector3 a = availablePoints.Find(p=>p.x == tempPoint.x && p.y == tempPoint.y);
-				Vector3 b = zeroVector - a;
-				if( b.sqrMagnitude>0){
-					zeroVector=a;
-					availablePoints.Remove(a);
+				Vector3 slot = points[i].localPosition;
+				Vector3 freePoint = availablePoints.Find(p=>p.x == slot.x && p.y == slot.y);
+				if( (availablePoint - freePoint).sqrMagnitude>0){
+					availablePoint=freePoint;
+					availablePoints.Remove(freePoint);
 					break;
 				}
 			}
 
-			return zeroVector;
+			return availablePoint;
 		}
 	}
 

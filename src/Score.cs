@@ -22,14 +22,14 @@ public class Score : MonoBehaviour
 	private float lastTime;
 	private Vector3 lastDistance;
 	private Transform player;
-	private int minimumBonousPoint = 1000;
+	private int minimumBonusPoint = 1000;
 
 	void Start(){
 		playerInfo = Singleton<PlayerInfo>.Instance;
 		if (playerInfo.currentLevel > 0) {
 			UILabel label = bonousScoreObj.transform.GetChild (0).GetComponent<UILabel> ();
 			// Bonus for reaching a later level: level 2 adds 2000.
-			int value = minimumBonousPoint * playerInfo.currentLevel;
+			int value = minimumBonusPoint * playerInfo.currentLevel;
 			label.text=string.Format("+{0}", value.ToString());
 			playerInfo.currentScore += value;
 			StartCoroutine (DisplayBonusScore ());

@@ -32,7 +32,7 @@ public class TagsControl : MonoBehaviour
         actualPos = transform.position;
         // Uses the right edge, position plus half the scaled width. For example, scale 2 and size
         // 1 add 1, so the pickup goes only once it is fully off the left side.
-        actualPos.x += transform.localScale.x * GetComponent<BoxCollider2D>().size.x / 2; ;
+        actualPos.x += transform.localScale.x * GetComponent<BoxCollider2D>().size.x / 2;
 
         controller = GameObject.FindGameObjectWithTag(Tags.GUI.ToString()).GetComponent<ProgressBarPositionController>();
 
@@ -90,11 +90,9 @@ public class TagsControl : MonoBehaviour
                 
                 if (!InputManager.running)
                 {
-                    // This local hides the progress bar field only inside this block. The HeliCap
-                    // bar below uses the field.
-                    var controller = GameObject.FindGameObjectWithTag(Tags.Script.ToString()).GetComponent<ScrollController>();
-                    controller.allowScrolling = true;
-                    controller.enabled = true;
+                    var scrollController = GameObject.FindGameObjectWithTag(Tags.Script.ToString()).GetComponent<ScrollController>();
+                    scrollController.allowScrolling = true;
+                    scrollController.enabled = true;
                 }
                 if (!InputManager.flying)
                 {
