@@ -185,9 +185,7 @@ public class AlienControl : MonoBehaviour
     {
         if (Mathf.Abs(this.GetComponent<Rigidbody2D>().velocity.x) > maxSpeed)
         {
-            Vector3 temp = this.GetComponent<Rigidbody2D>().velocity.normalized;
-            temp *= maxSpeed;
-            this.GetComponent<Rigidbody2D>().velocity = temp;
+            this.GetComponent<Rigidbody2D>().velocity = this.GetComponent<Rigidbody2D>().velocity.normalized * maxSpeed;
         }
     }
 

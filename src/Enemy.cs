@@ -47,7 +47,7 @@ public class Enemy: MonoBehaviour
 		// enemy's own bar afterwards and is destroyed with it.
 		healthBar = Instantiate(healthBar,transform.position,Quaternion.identity)as Transform;
 		_currentHealth = Health;
-		_bar = healthBar.Find("Health").transform;
+		_bar = healthBar.Find("Health");
 		// Keeps the full-health bar scale so death can scale it relative to the original width.
 		_healthScale = _bar.localScale;
 		score = GameObject.FindGameObjectWithTag(Tags.GUI.ToString()).GetComponent<Score>();
@@ -91,11 +91,11 @@ public class Enemy: MonoBehaviour
 	void FixedUpdate()
 	{
 		if (!_isDead) {
-			Vector3 _startingPos = Camera.main.WorldToViewportPoint (transform.position);
+			Vector3 _viewportPos = Camera.main.WorldToViewportPoint (transform.position);
 			// Once the enemy's viewport x is at most 1 (on screen or past the left edge) physics
 			// stops moving it and its collider becomes a trigger, so contact comes through
 			// OnTriggerEnter2D.
-			if (_startingPos.x <= 1) {
+			if (_viewportPos.x <= 1) {
 				GetComponent<Rigidbody2D>().isKinematic = true;
 				GetComponent<Collider2D>().isTrigger = true;
 			}
@@ -114,7 +114,7 @@ public class Enemy: MonoBehaviour
 				RaycastHit2D hitInfo = Physics2D.Raycast (_botPos, _dir * Vector3.right, raycastDistance, enemyMask);
 					
 				Debug.DrawRay (_botPos, _dir * Vector3.right, Color.blue);
-				if (hitInfo && (bool)hitInfo.collider) {
+				if (hitInfo && hitInfo.collider) {
 					if (hitInfo.collider.tag.Equals (Tags.Player.ToString ()) || hitInfo.collider.tag.Equals (Tags.CutPoint.ToString ())) {
 						_hasHit = true;
 						break;
@@ -294,12 +294,11 @@ public class Enemy: MonoBehaviour
 	}
 
 	/// <summary>
-	/// The argument is the damage to subtract, not a health value; damage reaching the remaining
-	/// health kills the enemy.
+	/// Damage reaching the remaining health kills the enemy.
 	/// </summary>
-	public void Hurt(float currentHealth)
+	public void Hurt(float damage)
 	{
-		if ((_currentHealth - currentHealth) <= 0) {
+		if ((_currentHealth - damage) <= 0) {
 			Health = 0;
 			GetComponent<BlinkCharacter>().enabled = true;
 			_isDead = true;
@@ -308,7 +307,7 @@ public class Enemy: MonoBehaviour
 			// Freezes the animation in its current frame while the death blink plays.
 			anim.speed = 0;
 		} else {
-			_currentHealth -= currentHealth;
+			_currentHealth -= damage;
 			// Bar width is remaining over starting health, for example 3 of 4 gives 0.75.
 			_bar.localScale = new Vector3 (_currentHealth / Health, _bar.localScale.y, 1);
 		}
@@ -318,7 +317,6 @@ public class Enemy: MonoBehaviour
 	{
 		if (!_isDead) {
 			if (col.tag.Equals (Tags.CutPoint.ToString ())) {
-				AnimatorStateInfo _state = treeAnim.GetCurrentAnimatorStateInfo (0);
 				if(!treeAnim.GetCurrentAnimatorStateInfo(0).IsName("TreeCutting"))
 				{
 					treeAnim.SetTrigger("IsCutting");

@@ -98,9 +98,7 @@ public class PlayerControl : MonoBehaviour
 					point = rightPoint.position;
 				}
 
-				var hitInfo = hits[hits.Length - 1];
-				
-				var rockTransform = Instantiate (stone, point, Quaternion.identity) as Transform;
+				Instantiate (stone, point, Quaternion.identity);
 			}
 		}
 	}
@@ -120,7 +118,7 @@ public class PlayerControl : MonoBehaviour
 
 			if (hit)
 			{
-				transform.rotation = Quaternion.Euler (new Vector3 (0, 0, 0));
+				transform.rotation = Quaternion.identity;
 				transform.position = hit.point;
 				allowClimb = false;
 			}

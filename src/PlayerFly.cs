@@ -103,9 +103,9 @@ public class PlayerFly : MonoBehaviour
             if (InputManager.magneto)
             {
                 SetMagnetProperties();
-                // Only y is used, which is the full magnet height. For example, a size.y of 1
-                // gives a half size of 0.5 and lowers the target by 1.
-                _targetPos.y -= new Vector3(_magnetCenter.x - _magnetSize.x, 2 * _magnetSize.y).y;
+                // Lowers the target by the full magnet height. For example, a size.y of 1 gives a
+                // half size of 0.5 and lowers the target by 1.
+                _targetPos.y -= 2 * _magnetSize.y;
             }
 
             //flying up when less height is there...

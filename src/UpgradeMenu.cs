@@ -72,7 +72,7 @@ public class UpgradeMenu : MonoBehaviour
 			}else{
 				helicapLabel.text=coinsUpgrade[playerInfo.heliCapIndex].ToString();
 			}
-			helicapProgressBar.value=(playerInfo.heliCapIndex * 1f) / maxSteps;
+			helicapProgressBar.value=playerInfo.heliCapIndex / maxSteps;
 			break;
 		case PowerUps.Magnet:
 			if(playerInfo.magnetIndex >= coinsUpgrade.Length){
@@ -80,7 +80,7 @@ public class UpgradeMenu : MonoBehaviour
 			}else{
 				magnetLabel.text=coinsUpgrade[playerInfo.magnetIndex].ToString();
 			}
-			magnetProgressBar.value=(playerInfo.magnetIndex * 1f) / maxSteps;
+			magnetProgressBar.value=playerInfo.magnetIndex / maxSteps;
 			break;
 		case PowerUps.Plasma:
 			if(playerInfo.plasmaIndex >= coinsUpgrade.Length){
@@ -88,7 +88,7 @@ public class UpgradeMenu : MonoBehaviour
 			}else{
 				plasmaLabel.text=coinsUpgrade[playerInfo.plasmaIndex].ToString();
 			}
-			plasmaProgressBar.value=(playerInfo.plasmaIndex * 1f) / maxSteps;
+			plasmaProgressBar.value=playerInfo.plasmaIndex / maxSteps;
 			break;
 		case PowerUps.Storm:
 			if(playerInfo.stormIndex >= coinsUpgrade.Length){
@@ -96,7 +96,7 @@ public class UpgradeMenu : MonoBehaviour
 			}else{
 				stormLabel.text=coinsUpgrade[playerInfo.stormIndex].ToString();
 			}
-			stormProgressBar.value=(playerInfo.stormIndex * 1f) / maxSteps;
+			stormProgressBar.value=playerInfo.stormIndex / maxSteps;
 			break;
 		}
 	}
