@@ -19,19 +19,19 @@ public class ProgressBarPositionController : MonoBehaviour
 	/// </summary>
 	private Vector3 AvailablePoint{
 		get{
-			Vector3 availablePoint = Vector3.zero;
+			Vector3 point = Vector3.zero;
 
 			for(int i=0; i<points.Length; i++){
 				Vector3 slot = points[i].localPosition;
 				Vector3 freePoint = availablePoints.Find(p=>p.x == slot.x && p.y == slot.y);
-				if( (availablePoint - freePoint).sqrMagnitude>0){
-					availablePoint=freePoint;
+				if( (point - freePoint).sqrMagnitude>0){
+					point=freePoint;
 					availablePoints.Remove(freePoint);
 					break;
 				}
 			}
 
-			return availablePoint;
+			return point;
 		}
 	}
 
